@@ -213,7 +213,10 @@ namespace JaldeBex.Tests
                 }
                 finally
                 {
+                    // Kill only signals; waiting lets the process be reaped, so the next test
+                    // no longer finds it running.
                     running.Kill();
+                    running.WaitForExit();
                 }
             }
 
