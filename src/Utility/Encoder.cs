@@ -55,8 +55,6 @@ namespace JaldeBex.Utility
             StringBuilder sbBinary = new StringBuilder();
             StringBuilder strCypher = new StringBuilder();
             string binJoin = string.Empty;
-            string binSubString;
-            string cypher= Key; 
             int asciiOfChr;
             int decValue;
 
@@ -66,8 +64,8 @@ namespace JaldeBex.Utility
                 {
                     // A sum above 255 makes a binary string longer than 8, and the padding step
                     // then throws. The catch below turns that into its own exception.
-                    asciiOfChr = ((int)ch ^ (int)cypher[keyCounter]) + cypher.Length;
-                    if (++keyCounter >= (int)cypher.Length)
+                    asciiOfChr = (ch ^ Key[keyCounter]) + Key.Length;
+                    if (++keyCounter >= Key.Length)
                     {
                         keyCounter = 0;
                     }
@@ -81,8 +79,6 @@ namespace JaldeBex.Utility
                     decValue = BinaryToDecimal(binJoin.Substring(i, 4));
                     strCypher.Append(GetBase64Value(decValue * 4));
                 }
-                // This result is discarded; the next line builds the string again.
-                strCypher.ToString();
                 plainText = strCypher.ToString();
             }
             catch
