@@ -128,13 +128,13 @@ namespace JaldeBex.ViewModel
                     foreach (XmlNode fileEntry in iniFile.SelectNodes("FileEntry"))
                     {
                         // If both keys appear more than once, the last entry wins.
-                        if (fileEntry["Key"].InnerText.ToString().Equals("InstDir"))
+                        if (fileEntry["Key"].InnerText.Equals("InstDir"))
                         {
-                            installDir = fileEntry["Value"].InnerText.ToString();
+                            installDir = fileEntry["Value"].InnerText;
                         }
-                        if (fileEntry["Key"].InnerText.ToString().Equals("FormPath1"))
+                        if (fileEntry["Key"].InnerText.Equals("FormPath1"))
                         {
-                            formsPath = fileEntry["Value"].InnerText.ToString();
+                            formsPath = fileEntry["Value"].InnerText;
                         }
                     }
                 }
@@ -519,9 +519,9 @@ namespace JaldeBex.ViewModel
             }
         }
 
-        private void ExecuteSingleStatesRemoveCommand(FormsetInfo stateCode)
+        private void ExecuteSingleStatesRemoveCommand(FormsetInfo formsetInfo)
         {
-            Logger.Instance.Info("MainViewModel:ExecuteSingleStatesRemoveCommand() - Perform " + stateCode + " Removal");
+            Logger.Instance.Info("MainViewModel:ExecuteSingleStatesRemoveCommand() - Perform " + formsetInfo + " Removal");
             try
             {
 
@@ -529,10 +529,10 @@ namespace JaldeBex.ViewModel
                 {
                     // The installer map key is built from the state's MCT code. For example, an
                     // MCT of "CA" gives "wcaper" for Personal or "wcabpm" for Business.
-                    var guidKey = IsBizSKU ? ("w" + stateCode.MCT.ToLower() + "bpm") : ("w" + stateCode.MCT.ToLower() + "per");
+                    var guidKey = IsBizSKU ? ("w" + formsetInfo.MCT.ToLower() + "bpm") : ("w" + formsetInfo.MCT.ToLower() + "per");
 
                     // A state with no GUID in the map is skipped without a prompt or any message.
-                    if (StateGUIDs.ContainsKey(guidKey) && StatesRemoveConfirmEvent != null && StatesRemoveConfirmEvent("Are you sure you want to uninstall " + stateCode.DisplayName + " State?"))
+                    if (StateGUIDs.ContainsKey(guidKey) && StatesRemoveConfirmEvent != null && StatesRemoveConfirmEvent("Are you sure you want to uninstall " + formsetInfo.DisplayName + " State?"))
                     {
 
                         KeyValuePair<string, string> GUID = new KeyValuePair<string, string>(guidKey, StateGUIDs[guidKey]);
@@ -559,9 +559,9 @@ namespace JaldeBex.ViewModel
             Logger.Instance.Info("MainViewModel:IsProcessOpen() - Check for TurboTax Process");
             try
             {
-                foreach (Process clsProcess in Process.GetProcesses())
+                foreach (Process process in Process.GetProcesses())
                 {
-                    if (clsProcess.ProcessName.Equals(name))
+                    if (process.ProcessName.Equals(name))
                     {
                         Logger.Instance.Info("MainViewModel:IsProcessOpen() - TurboTax is running");
                         if (StatesRemoveErrorEvent != null)
