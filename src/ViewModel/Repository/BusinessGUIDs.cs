@@ -16,16 +16,16 @@ namespace JaldeBex.ViewModel.Repository
         public BusinessGUIDs()
         {
             Logger.Instance.Info("BusinessGUIDs");
-            ProductGuidsHelper productGuidshelper = new ProductGuidsHelper();
+            ProductGuidsHelper productGuidsHelper = new ProductGuidsHelper();
 
             productGUIDs = new Dictionary<string, string>();
-            foreach(var item in productGuidshelper.GetBizProductGuids(false))
+            foreach(var item in productGuidsHelper.GetBizProductGuids(false))
             {
                 productGUIDs.Add(item.Key, item.Value);
             }
 
             stateGUIDs = new Dictionary<string, string>();
-            foreach (var item in productGuidshelper.GetBizProductGuids(true))
+            foreach (var item in productGuidsHelper.GetBizProductGuids(true))
             {
                 stateGUIDs.Add(item.Key, item.Value);
             }

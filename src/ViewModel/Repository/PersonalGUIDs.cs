@@ -17,16 +17,16 @@ namespace JaldeBex.ViewModel.Repository
         public PersonalGUIDs()
         {
             Logger.Instance.Info("PersonalGUIDs");
-            ProductGuidsHelper productGuidshelper = new ProductGuidsHelper();
+            ProductGuidsHelper productGuidsHelper = new ProductGuidsHelper();
 
             productGUIDs = new Dictionary<string, string>();
-            foreach (var item in productGuidshelper.GetPersonalProductGuids(false))
+            foreach (var item in productGuidsHelper.GetPersonalProductGuids(false))
             {
                 productGUIDs.Add(item.Key, item.Value);
             }
 
             stateGUIDs = new Dictionary<string, string>();
-            foreach (var item in productGuidshelper.GetPersonalProductGuids(true))
+            foreach (var item in productGuidsHelper.GetPersonalProductGuids(true))
             {
                 stateGUIDs.Add(item.Key, item.Value);
             }
